@@ -1,0 +1,10 @@
+namespace Evvotra
+{
+	/// <summary>
+	/// The symbologies that BarcodeX and WebBarcodeX can draw.
+	/// </summary>
+	public enum bcType
+	{
+		Code39,
+	};
+}
