@@ -23,7 +23,8 @@ namespace Evvotra
         /// </summary>
         private int m_state;
         /// <summary>
-        /// Set when the shift pattern is seen. It is cleared at the start of every scanC128 call.
+        /// Set when the shift pattern is seen. It is cleared after the next character and at the
+        /// start of every scanC128 call.
         /// </summary>
         private bool m_shift;
 
@@ -999,6 +1000,10 @@ namespace Evvotra
                 {
                     return 0x7e;
                 }
+                if (k == "114113")
+                {
+                    return 0x7f;
+                }
                 if (k == "114131")
                 {
                     val = 100;
@@ -1139,17 +1144,21 @@ namespace Evvotra
                 }
                 if (k == "311141")
                 {
+                    val = 0x65;
                     return 0x65;
                 }
             }
             // These codes (0x60 to 0x61) are returned in any set. The shift pattern flips between
-            // sets 1 and 2 for the rest of the symbol, because 3 - 1 = 2 and 3 - 2 = 1.
+            // sets 1 and 2, because 3 - 1 = 2 and 3 - 2 = 1; scanC128 flips back after the next
+            // character.
             if (k == "114311")
             {
+                val = 0x60;
                 return 0x60;
             }
             if (k == "411113")
             {
+                val = 0x61;
                 return 0x61;
             }
             if (k == "411311")
@@ -1595,8 +1604,8 @@ namespace Evvotra
                     while (((numArray[num19 + num21] < (num20 * 5)) && (numArray[num19 + num21] >= (num20 / 5)) && ((num19 + num21) < num2)))
                     {
                         num23 += numArray[num19 + num21];
-                        num21++;
                         numArray4[(num19 + num21) % 2] = Math.Min(numArray4[(num19 + num21) % 2], numArray[num19 + num21]);
+                        num21++;
                     }
                     if (((num21 > 5) && (numArray4[0] != 0) && (numArray4[1] != 0)))
                     {
@@ -1840,6 +1849,7 @@ namespace Evvotra
             this.m_shift = false;
             int num5 = 0;
             int num4 = -1;
+            int num6 = 0;
             // Loops while more than six digits remain. The stop symbol plus its trailing bar is
             // seven digits, so the loop always gets to see the stop.
             while (s.Length > 6)
@@ -1855,7 +1865,7 @@ namespace Evvotra
                     break;
                 }
                 // Derives the symbol value from the return code. In set 3 it is the number itself.
-                // Set 1 control codes (below 0x1F) get 0x40 added. All others get 0x20 subtracted.
+                // Set 1 control codes (0 to 0x1F) get 0x40 added. All others get 0x20 subtracted.
                 // For example, 'A' (0x41) gives 33.
                 if (num5 == -1)
                 {
@@ -1863,7 +1873,7 @@ namespace Evvotra
                     {
                         num5 = num4;
                     }
-                    else if ((this.m_state == 1) && (num4 < 0x1f))
+                    else if ((this.m_state == 1) && (num4 <= 0x1f))
                     {
                         num5 = num4 + 0x40;
                     }
@@ -1872,6 +1882,8 @@ namespace Evvotra
                         num5 = num4 - 0x20;
                     }
                 }
+                // Where the text stood before this symbol, so that the check symbol can be dropped.
+                num6 = str.Length;
                 // Set 3 values are written as two digits. For example, 7 is written as "07".
                 if ((num4 != -2) && (this.m_state == 3))
                 {
@@ -1885,6 +1897,12 @@ namespace Evvotra
                 else if (num4 != -2)
                 {
                     str = str + ((char) num4);
+                }
+                // A shift applies to the one character after it.
+                if (this.m_shift && (num4 != -2))
+                {
+                    this.m_shift = false;
+                    this.m_state = 3 - this.m_state;
                 }
                 // num ends up as the value of the last data symbol, which is the check symbol.
                 if ((num5 >= 0) && (num5 <= 0x66))
@@ -1914,21 +1932,8 @@ namespace Evvotra
             {
                 return 0;
             }
-            // Drops the check symbol from the text: one character in sets 1 and 2, or two digits
-            // in set 3. If the check value is too high to be printable here, the text is kept
-            // whole.
-            if ((num < 0x60) || ((this.m_state == 3) && (num < 100)))
-            {
-                ret = str.Substring(0, str.Length - 1);
-                if (this.m_state == 3)
-                {
-                    ret = str.Substring(0, str.Length - 2);
-                }
-            }
-            else
-            {
-                ret = str;
-            }
+            // Drops what the check symbol added to the text.
+            ret = str.Substring(0, num6);
             // In sets 1 and 2 the comparison is also retried with num - 0x20. That covers check
             // symbols whose character code was stored as the value.
             if (num != (num2 % 0x67))
@@ -2063,7 +2068,9 @@ namespace Evvotra
             {
                 return 0;
             }
-            if (flag)
+            // A stop that is all that is left has no trailing flags and never reaches the loop's
+            // test.
+            if (flag || (s == "wnnnw"))
             {
                 ret = str;
                 this.last_type = 7;
@@ -2074,8 +2081,8 @@ namespace Evvotra
 
         /// <summary>
         /// Codabar on an n/w string. One of four eight-flag start patterns must lead. Characters
-        /// use eight flags each, and any start/stop pattern ends the data. The check for it uses
-        /// seven flags so that a stop with its trailing gap cut off still matches. Consumes s.
+        /// use eight flags each, and any start/stop pattern ends the data. A stop with its trailing
+        /// gap cut off is seven flags and gets a narrow gap added. Consumes s.
         /// </summary>
         private int scanCodebar(ref string s, ref string ret)
         {
@@ -2086,9 +2093,15 @@ namespace Evvotra
                 return 0;
             }
             s = s.Substring(Math.Min(8, s.Length));
-            while (s.Length > 7)
+            while (s.Length > 6)
             {
                 int num = -1;
+                // A stop whose trailing gap was cut off is seven flags. A narrow gap is added so
+                // that the eight-flag windows below can be taken.
+                if (s.Length == 7)
+                {
+                    s = s + "n";
+                }
                 if (s.Substring(0, 8) == "nnnnnwwn")
                 {
                     num = 0x30;
