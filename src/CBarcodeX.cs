@@ -220,6 +220,8 @@ namespace Evvotra
 			string pattern = Pattern();
 			int module = Math.Max(1, width / Modules(pattern));
 			int codeWidth = Modules(pattern) * module;
+			int titleHeight = TitleHeight();
+			int textHeight = TextHeight();
 			int x = 0;
 			if (m_align == AlignEnum.AlignCenter)
 			{
@@ -231,11 +233,11 @@ namespace Evvotra
 			}
 			StringFormat format = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip);
 			format.Alignment = StringAlignment.Center;
-			if (TitleHeight() > 0)
+			if (titleHeight > 0)
 			{
-				g.DrawString(m_title, m_font, fore, new RectangleF(x, 0, codeWidth, TitleHeight()), format);
+				g.DrawString(m_title, m_font, fore, new RectangleF(x, 0, codeWidth, titleHeight), format);
 			}
-			int barHeight = height - TitleHeight() - TextHeight();
+			int barHeight = height - titleHeight - textHeight;
 			int bx = x + QuietZone * module;
 			for (int i = 0; i < pattern.Length; i++)
 			{
@@ -243,13 +245,13 @@ namespace Evvotra
 				// Even elements are bars, odd ones the spaces between them.
 				if ((i % 2 == 0) && (barHeight > 0))
 				{
-					g.FillRectangle(fore, bx, TitleHeight(), element, barHeight);
+					g.FillRectangle(fore, bx, titleHeight, element, barHeight);
 				}
 				bx += element;
 			}
 			if (m_showText)
 			{
-				g.DrawString(m_data, m_font, fore, new RectangleF(x, height - TextHeight(), codeWidth, TextHeight()), format);
+				g.DrawString(m_data, m_font, fore, new RectangleF(x, height - textHeight, codeWidth, textHeight), format);
 			}
 			g.Restore(state);
 			format.Dispose();

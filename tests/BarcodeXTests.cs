@@ -17,8 +17,11 @@ namespace Evvotra.Tests
 			{
 				bcx.Data = "ABC-123";
 				bcx.ShowText = true;
+				// Nine characters with start and stop, 16 modules each with its gap, less the last
+				// gap, and ten modules of quiet zone on each side.
+				Assert.Equal(163, bcx.GetMinimalWidth());
 				Bitmap minimal = bcx.Image(0, 0, false, 0, false);
-				Assert.Equal(bcx.GetMinimalWidth(), minimal.Width);
+				Assert.Equal(163, minimal.Width);
 				Assert.Equal(bcx.GetMinimalHeight(), minimal.Height);
 				Assert.Equal("ABC-123", new BarcodeScan().Scan(minimal));
 				Bitmap large = bcx.Image(3 * minimal.Width, 3 * minimal.Height, false, 0, false);
@@ -51,8 +54,12 @@ namespace Evvotra.Tests
 						firstDark[align]++;
 					}
 				}
+				// Two pixels a module: the bars start after 20 pixels of quiet zone, from the left
+				// edge or from where the barcode starts on the right.
+				Assert.Equal(20, firstDark[0]);
 				Assert.True(firstDark[0] < firstDark[1]);
 				Assert.True(firstDark[1] < firstDark[2]);
+				Assert.Equal(width - 2 * bcx.GetMinimalWidth() + 20, firstDark[2]);
 			}
 		}
 
