@@ -218,8 +218,9 @@ namespace Evvotra
 				g.TranslateTransform(r.Left, r.Top);
 			}
 			string pattern = Pattern();
-			int module = Math.Max(1, width / Modules(pattern));
-			int codeWidth = Modules(pattern) * module;
+			int modules = Modules(pattern);
+			int module = Math.Max(1, width / modules);
+			int codeWidth = modules * module;
 			int titleHeight = TitleHeight();
 			int textHeight = TextHeight();
 			int x = 0;
