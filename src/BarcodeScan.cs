@@ -1703,6 +1703,7 @@ namespace Evvotra
                             str = str.Replace("0", "1");
                             if ((this.scanC128(str, ref code) != 0) && (code.Length > 1))
                             {
+                                image.Dispose();
                                 return code;
                             }
                             // Shifts one pixel from each bar to the following space, in the run
@@ -1741,6 +1742,7 @@ namespace Evvotra
                     last = "";
                 }
             }
+            image.Dispose();
             return s.Trim();
         }
 

@@ -91,6 +91,7 @@ namespace Evvotra
 
 		protected override void OnTextChanged(System.EventArgs e)
 		{
+			base.OnTextChanged(e);
 			cbcx.Data = Text;
 			Invalidate();
 		}
@@ -227,8 +228,9 @@ namespace Evvotra
 
 		public void DrawAt(int HDC,int Width, int Height)
 		{
-			// The Graphics built from the handle is not disposed here.
-			cbcx.PaintAt(System.Drawing.Graphics.FromHdc((System.IntPtr)HDC),new System.Drawing.Rectangle(0,0,Width,Height));
+			System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc((System.IntPtr)HDC);
+			cbcx.PaintAt(graphics,new System.Drawing.Rectangle(0,0,Width,Height));
+			graphics.Dispose();
 		}
 	}
 }

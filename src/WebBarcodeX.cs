@@ -106,6 +106,7 @@ namespace Evvotra
             {
                 // The file name built here must match the src written on the next line.
                 bmp.Save("/__tmp" + ClientID + ".gif");
+                bmp.Dispose();
                 output.Write("<img src=\"/__tmp" + ClientID + ".gif\">");
             }
             else
