@@ -104,7 +104,7 @@ namespace Evvotra
             Bcx.Dispose();
             if (this.DesignMode)
             {
-                // The file name built here must match the src written on the next line.
+                // The file name built here must match the src written below.
                 bmp.Save("/__tmp" + ClientID + ".gif");
                 bmp.Dispose();
                 output.Write("<img src=\"/__tmp" + ClientID + ".gif\">");
