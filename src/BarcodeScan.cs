@@ -37,108 +37,108 @@ namespace Evvotra
         /// </summary>
         private string getI25(string k)
         {
-            string str = "";
-            string str2 = "";
-            string str3 = "";
+            string bars = "";
+            string spaces = "";
+            string pair = "";
             for (int i = 0; i < 5; i++)
             {
                 // The caller must pass at least ten characters, or the indexing throws.
-                str = str + k[i * 2];
-                str2 = str2 + k[(i * 2) + 1];
+                bars = bars + k[i * 2];
+                spaces = spaces + k[(i * 2) + 1];
             }
-            if (str == "nnwwn")
+            if (bars == "nnwwn")
             {
-                str3 = "0";
+                pair = "0";
             }
-            if (str == "wnnnw")
+            if (bars == "wnnnw")
             {
-                str3 = "1";
+                pair = "1";
             }
-            if (str == "nwnnw")
+            if (bars == "nwnnw")
             {
-                str3 = "2";
+                pair = "2";
             }
-            if (str == "wwnnn")
+            if (bars == "wwnnn")
             {
-                str3 = "3";
+                pair = "3";
             }
-            if (str == "nnwnw")
+            if (bars == "nnwnw")
             {
-                str3 = "4";
+                pair = "4";
             }
-            if (str == "wnwnn")
+            if (bars == "wnwnn")
             {
-                str3 = "5";
+                pair = "5";
             }
-            if (str == "nwwnn")
+            if (bars == "nwwnn")
             {
-                str3 = "6";
+                pair = "6";
             }
-            if (str == "nnnww")
+            if (bars == "nnnww")
             {
-                str3 = "7";
+                pair = "7";
             }
-            if (str == "wnnwn")
+            if (bars == "wnnwn")
             {
-                str3 = "8";
+                pair = "8";
             }
-            if (str == "nwnwn")
+            if (bars == "nwnwn")
             {
-                str3 = "9";
+                pair = "9";
             }
             // If the bar group is not a digit, stop here so an unknown space group cannot produce
             // a lone second digit.
-            if (str3 == "")
+            if (pair == "")
             {
                 return "";
             }
-            if (str2 == "nnwwn")
+            if (spaces == "nnwwn")
             {
-                str3 = str3 + "0";
+                pair = pair + "0";
             }
-            if (str2 == "wnnnw")
+            if (spaces == "wnnnw")
             {
-                str3 = str3 + "1";
+                pair = pair + "1";
             }
-            if (str2 == "nwnnw")
+            if (spaces == "nwnnw")
             {
-                str3 = str3 + "2";
+                pair = pair + "2";
             }
-            if (str2 == "wwnnn")
+            if (spaces == "wwnnn")
             {
-                str3 = str3 + "3";
+                pair = pair + "3";
             }
-            if (str2 == "nnwnw")
+            if (spaces == "nnwnw")
             {
-                str3 = str3 + "4";
+                pair = pair + "4";
             }
-            if (str2 == "wnwnn")
+            if (spaces == "wnwnn")
             {
-                str3 = str3 + "5";
+                pair = pair + "5";
             }
-            if (str2 == "nwwnn")
+            if (spaces == "nwwnn")
             {
-                str3 = str3 + "6";
+                pair = pair + "6";
             }
-            if (str2 == "nnnww")
+            if (spaces == "nnnww")
             {
-                str3 = str3 + "7";
+                pair = pair + "7";
             }
-            if (str2 == "wnnwn")
+            if (spaces == "wnnwn")
             {
-                str3 = str3 + "8";
+                pair = pair + "8";
             }
-            if (str2 == "nwnwn")
+            if (spaces == "nwnwn")
             {
-                str3 = str3 + "9";
+                pair = pair + "9";
             }
             // Only the first digit matched, which means the space group was not a valid digit, so
             // the whole pair is rejected.
-            if (str3.Length == 1)
+            if (pair.Length == 1)
             {
                 return "";
             }
-            return str3;
+            return pair;
         }
 
         /// <summary>
@@ -1453,7 +1453,7 @@ namespace Evvotra
         /// </summary>
         public string Scan(Bitmap barcodeImage)
         {
-            string str;
+            string pattern;
             // The source is drawn into a new bitmap so that later white-outs of decoded barcodes
             // do not touch the caller's image.
             Bitmap image = new Bitmap(barcodeImage.Width, barcodeImage.Height);
@@ -1466,284 +1466,283 @@ namespace Evvotra
             int width = rect.Width;
             // The run-length buffer for one row. The number of runs is at most the number of
             // scanned pixels, so width + 1 slots are enough.
-            int[] numArray = new int[width + 1];
-            string s = "";
+            int[] runs = new int[width + 1];
+            string result = "";
             string last = "";
             // Rows are walked bottom-up so that white-outs, which extend upward from the current
             // row, remove the barcode from rows not yet scanned.
             for (int i = rect.Bottom; i >= rect.Top; i--)
             {
-                int num2 = 0;
-                int num3 = 0;
-                str = "";
+                int runCount = 0;
+                int firstDarkX = 0;
+                pattern = "";
                 for (int k = rect.Left; k < rect.Right; k++)
                 {
-                    int num5 = 0;
+                    int runLength = 0;
                     // Rounding the brightness gives 0 for dark and 1 for light. A pixel with
                     // brightness 0.5 or more counts as light.
-                    int num6 = (int) (image.GetPixel(k, i).GetBrightness() + 0.5f);
-                    // Runs start at the first dark pixel, so numArray always alternates bar,
-                    // space, bar and so on from index 0. num3 holds that pixel's x.
-                    if ((num6 == 0) || (num2 != 0))
+                    int shade = (int) (image.GetPixel(k, i).GetBrightness() + 0.5f);
+                    // Runs start at the first dark pixel, so runs always alternate bar,
+                    // space, bar and so on from index 0. firstDarkX holds that pixel's x.
+                    if ((shade == 0) || (runCount != 0))
                     {
-                        if (num2 == 0)
+                        if (runCount == 0)
                         {
-                            num3 = k;
+                            firstDarkX = k;
                         }
-                        // Measures the run of equal pixels. The k + num5 test runs after GetPixel,
-                        // so the column at rect.Right is read before the loop stops, and that
-                        // column is inside the image.
-                        while ((((num6 == (int)(image.GetPixel(k + num5, i).GetBrightness() + 0.5f))) && ((k + num5) < rect.Right)))
+                        // Measures the run of equal pixels. The k + runLength test runs after
+                        // GetPixel, so the column at rect.Right is read before the loop stops, and
+                        // that column is inside the image.
+                        while ((((shade == (int)(image.GetPixel(k + runLength, i).GetBrightness() + 0.5f))) && ((k + runLength) < rect.Right)))
                         {
-                            num5++;
+                            runLength++;
                         }
-                        numArray[num2++] = num5;
+                        runs[runCount++] = runLength;
                         // Jumps to the run's last pixel. The for loop's k++ then moves to the next
                         // run.
-                        k += num5 - 1;
+                        k += runLength - 1;
                     }
                 }
                 // First pass handles the two-width symbologies (Code 39, I25, Code 11, Codabar, 2
-                // of 5). num8 follows the x position of run m so a decoded region can be painted
+                // of 5). groupX follows the x position of run m so a decoded region can be painted
                 // out.
-                bool flag = false;
-                int num8 = num3;
-                for (int m = 0; m < num2; m += 2)
+                bool decoded = false;
+                int groupX = firstDarkX;
+                for (int m = 0; m < runCount; m += 2)
                 {
-                    flag = false;
-                    int num10 = numArray[m];
-                    int num11 = 0;
-                    int num12 = width;
-                    int num13 = 0;
-                    int num14 = 0;
+                    decoded = false;
+                    int firstRun = runs[m];
+                    int groupLength = 0;
+                    int narrowest = width;
+                    int groupWidth = 0;
+                    int widest = 0;
                     // Gathers a group of consecutive runs whose widths stay within a factor of
                     // five of the first run's width. For example, if the first run is 4, widths 1
                     // to 19 are accepted. The group ends at the first run outside that range.
-                    while ((((numArray[m + num11] < (num10 * 5)) && (numArray[m + num11] > (num10 / 5)))) && ((m + num11) < num2))
+                    while ((((runs[m + groupLength] < (firstRun * 5)) && (runs[m + groupLength] > (firstRun / 5)))) && ((m + groupLength) < runCount))
                     {
-                        num13 += numArray[m + num11];
-                        num12 = Math.Min(num12, numArray[m + num11]);
-                        num14 = Math.Max(num14, numArray[m + num11]);
-                        num11++;
+                        groupWidth += runs[m + groupLength];
+                        narrowest = Math.Min(narrowest, runs[m + groupLength]);
+                        widest = Math.Max(widest, runs[m + groupLength]);
+                        groupLength++;
                     }
                     // At least six runs are needed for a candidate. A zero minimum width means the
                     // row data cannot be classified.
-                    if ((num11 > 5) && (num12 != 0))
+                    if ((groupLength > 5) && (narrowest != 0))
                     {
-                        str = "";
-                        for (int n = m; n < (m + num11); n++)
+                        pattern = "";
+                        for (int n = m; n < (m + groupLength); n++)
                         {
                             // Narrow or wide is decided against half the widest run, rounded up.
                             // For example, with a maximum of 9 the threshold is 5: runs of 5 or
                             // less are "n" and runs of 6 or more are "w".
-                            str = str + ((numArray[n] <= ((num14 + 1) / 2)) ? "n" : "w");
+                            pattern = pattern + ((runs[n] <= ((widest + 1) / 2)) ? "n" : "w");
                         }
                         string found = "";
-                        // Each scanner takes str by reference and may shorten it, so later
+                        // Each scanner takes pattern by reference and may shorten it, so later
                         // scanners in this chain see what earlier ones left. The order of the
                         // calls therefore affects which codes decode. Results of one character are
                         // rejected.
-                        if ((((((this.scanC39(ref str, ref found) != 0) || (this.scanI25(ref str, ref found) != 0)) || (this.scanC11(ref str, ref found) != 0)) || (this.scanCodebar(ref str, ref found) != 0)) || (this.scanCode25(ref str, ref found) != 0)) && (found.Length > 1))
+                        if ((((((this.scanC39(ref pattern, ref found) != 0) || (this.scanI25(ref pattern, ref found) != 0)) || (this.scanC11(ref pattern, ref found) != 0)) || (this.scanCodabar(ref pattern, ref found) != 0)) || (this.scanCode25(ref pattern, ref found) != 0)) && (found.Length > 1))
                         {
-                            flag = true;
+                            decoded = true;
                             // Walks up from the current row while the pixel at the group's left
                             // edge keeps the same dark/light value. That gives the height of the
                             // bar to white out.
-                            int x = num8;
+                            int x = groupX;
                             int y = i;
-                            int num17 = (int) (image.GetPixel(x, y).GetBrightness() + 0.5f);
-                            while ((y >= rect.Top) && (((int)(image.GetPixel(x, y).GetBrightness() + 0.5f)) == num17))
+                            int edgeShade = (int) (image.GetPixel(x, y).GetBrightness() + 0.5f);
+                            while ((y >= rect.Top) && (((int)(image.GetPixel(x, y).GetBrightness() + 0.5f)) == edgeShade))
                             {
                                 y--;
                             }
-                            Graphics graphics2 = Graphics.FromImage(image);
+                            Graphics eraser = Graphics.FromImage(image);
                             // Painting the decoded span white stops rows above from decoding the
                             // same barcode again.
-                            graphics2.FillRectangle(Brushes.White, new Rectangle(x, y, num13, i - y));
-                            graphics2.Dispose();
+                            eraser.FillRectangle(Brushes.White, new Rectangle(x, y, groupWidth, i - y));
+                            eraser.Dispose();
                             // Only a change from the last reported code is appended, so a barcode
                             // crossed by several rows is reported once per stretch of consecutive
                             // rows.
                             if (found != last)
                             {
                                 last = found;
-                                s = s + found;
-                                s = s + "\n";
+                                result = result + found;
+                                result = result + "\n";
                             }
                         }
                     }
                     // On failure the window moves on by a single bar/space pair. On success it
                     // skips the whole decoded group.
-                    if (!flag)
+                    if (!decoded)
                     {
-                        num11 = 2;
+                        groupLength = 2;
                     }
-                    for (int num18 = 0; num18 < num11; num18++)
+                    for (int j = 0; j < groupLength; j++)
                     {
-                        num8 += numArray[m + num18];
+                        groupX += runs[m + j];
                     }
-                    // The for loop adds 2, so the net step is num11 runs.
-                    m += num11 - 2;
+                    // The for loop adds 2, so the net step is groupLength runs.
+                    m += groupLength - 2;
                 }
                 // Second pass handles the module-width symbologies (UPC/EAN and Code 128). It
                 // starts again from the first dark pixel's x.
-                num8 = num3;
-                for (int num19 = 0; num19 < num2; num19 += 2)
+                groupX = firstDarkX;
+                for (int groupStart = 0; groupStart < runCount; groupStart += 2)
                 {
-                    flag = false;
-                    int num20 = numArray[num19];
-                    int num21 = 0;
-                    // numArray4 holds the narrowest bar (index 0) and narrowest space (index 1),
+                    decoded = false;
+                    int firstRun = runs[groupStart];
+                    int groupLength = 0;
+                    // module holds the narrowest bar (index 0) and narrowest space (index 1),
                     // taken as one module each. Both start at the row width so Math.Min can lower
                     // them.
-                    int[] numArray3 = new int[] { width, width };
-                    int[] numArray4 = numArray3;
-                    int num23 = 0;
+                    int[] module = new int[] { width, width };
+                    int groupWidth = 0;
                     // Same factor-of-five grouping as the first pass. Here the lower bound is
                     // inclusive.
-                    while (((numArray[num19 + num21] < (num20 * 5)) && (numArray[num19 + num21] >= (num20 / 5)) && ((num19 + num21) < num2)))
+                    while (((runs[groupStart + groupLength] < (firstRun * 5)) && (runs[groupStart + groupLength] >= (firstRun / 5)) && ((groupStart + groupLength) < runCount)))
                     {
-                        num23 += numArray[num19 + num21];
-                        numArray4[(num19 + num21) % 2] = Math.Min(numArray4[(num19 + num21) % 2], numArray[num19 + num21]);
-                        num21++;
+                        groupWidth += runs[groupStart + groupLength];
+                        module[(groupStart + groupLength) % 2] = Math.Min(module[(groupStart + groupLength) % 2], runs[groupStart + groupLength]);
+                        groupLength++;
                     }
-                    if (((num21 > 5) && (numArray4[0] != 0) && (numArray4[1] != 0)))
+                    if (((groupLength > 5) && (module[0] != 0) && (module[1] != 0)))
                     {
                         // Up to three attempts, each with a different guess of the module widths.
-                        for (int num24 = 0; num24 < 3; num24++)
+                        for (int attempt = 0; attempt < 3; attempt++)
                         {
-                            int num25;
-                            str = "";
-                            for (num25 = num19; num25 < (num19 + num21); num25++)
+                            int n;
+                            pattern = "";
+                            for (n = groupStart; n < (groupStart + groupLength); n++)
                             {
                                 // Converts each run to a module count from 1 to 4 as (width + 0.3
                                 // × module) / module, truncated. This rounds up once the fraction
                                 // reaches 0.7. For example, width 5 with module 2 gives 5.6 / 2 =
                                 // 2.8, which becomes 2. Width 7 with module 2 gives 7.6 / 2 = 3.8,
                                 // which becomes 3.
-                                str = str + ((char)(0x30 + (((int)(numArray[num25] + (0.3f * numArray4[num25 % 2]))) / numArray4[num25 % 2])));
+                                pattern = pattern + ((char)(0x30 + (((int)(runs[n] + (0.3f * module[n % 2]))) / module[n % 2])));
                             }
                             // Clamps out-of-range counts: 5 becomes 4 and 0 becomes 1, so every
                             // digit is one of the legal widths 1 to 4.
-                            str = str.Replace("5", "4");
-                            str = str.Replace("0", "1");
+                            pattern = pattern.Replace("5", "4");
+                            pattern = pattern.Replace("0", "1");
                             string code = "";
-                            if ((this.scanUPC(str, ref code) != 0) && (code.Length > 1))
+                            if ((this.scanUPC(pattern, ref code) != 0) && (code.Length > 1))
                             {
-                                flag = true;
-                                int x = num8;
+                                decoded = true;
+                                int x = groupX;
                                 int y = i;
-                                int num27 = (int) (image.GetPixel(x, y).GetBrightness() + 0.5f);
-                                while ((y >= rect.Top) && (((int)(image.GetPixel(x, y).GetBrightness() + 0.5f)) == num27))
+                                int edgeShade = (int) (image.GetPixel(x, y).GetBrightness() + 0.5f);
+                                while ((y >= rect.Top) && (((int)(image.GetPixel(x, y).GetBrightness() + 0.5f)) == edgeShade))
                                 {
                                     y--;
                                 }
-                                Graphics graphics3 = Graphics.FromImage(image);
-                                graphics3.FillRectangle(Brushes.White, new Rectangle(x, y, num23, i - y));
-                                graphics3.Dispose();
+                                Graphics eraser = Graphics.FromImage(image);
+                                eraser.FillRectangle(Brushes.White, new Rectangle(x, y, groupWidth, i - y));
+                                eraser.Dispose();
                                 if (code != last)
                                 {
                                     last = code;
-                                    s = s + code;
-                                    s = s + "\n";
+                                    result = result + code;
+                                    result = result + "\n";
                                 }
                             }
-                            str = "";
+                            pattern = "";
                             // For Code 128 the module is re-estimated from the start symbol. Its
                             // first bar is two modules wide in every start pattern, so half of it
                             // is the bar module, and the following space is one module.
-                            numArray4[0] = numArray[num19] / 2;
-                            numArray4[1] = numArray[num19 + 1];
-                            if ((numArray4[0] == 0) || (numArray4[1] == 0))
+                            module[0] = runs[groupStart] / 2;
+                            module[1] = runs[groupStart + 1];
+                            if ((module[0] == 0) || (module[1] == 0))
                             {
                                 // A zero module would make the next division fail, so the attempts
                                 // end here.
                                 break;
                             }
-                            for (num25 = num19; num25 < (num19 + num21); num25++)
+                            for (n = groupStart; n < (groupStart + groupLength); n++)
                             {
-                                str = str + ((char)(0x30 + (((int)(numArray[num25] + (0.3f * numArray4[num25 % 2]))) / numArray4[num25 % 2])));
+                                pattern = pattern + ((char)(0x30 + (((int)(runs[n] + (0.3f * module[n % 2]))) / module[n % 2])));
                             }
-                            str = str.Replace("5", "4");
-                            str = str.Replace("0", "1");
-                            if ((this.scanC128(str, ref code) != 0) && (code.Length > 1))
+                            pattern = pattern.Replace("5", "4");
+                            pattern = pattern.Replace("0", "1");
+                            if ((this.scanC128(pattern, ref code) != 0) && (code.Length > 1))
                             {
-                                flag = true;
-                                int x = num8;
+                                decoded = true;
+                                int x = groupX;
                                 int y = i;
-                                int num29 = (int) (image.GetPixel(x, y).GetBrightness() + 0.5f);
-                                while ((y >= rect.Top) && (((int)(image.GetPixel(x, y).GetBrightness() + 0.5f)) == num29))
+                                int edgeShade = (int) (image.GetPixel(x, y).GetBrightness() + 0.5f);
+                                while ((y >= rect.Top) && (((int)(image.GetPixel(x, y).GetBrightness() + 0.5f)) == edgeShade))
                                 {
                                     y--;
                                 }
-                                Graphics graphics4 = Graphics.FromImage(image);
-                                graphics4.FillRectangle(Brushes.White, new Rectangle(x, y, num23, i - y));
-                                graphics4.Dispose();
+                                Graphics eraser = Graphics.FromImage(image);
+                                eraser.FillRectangle(Brushes.White, new Rectangle(x, y, groupWidth, i - y));
+                                eraser.Dispose();
                                 if (code != last)
                                 {
                                     last = code;
-                                    s = s + code;
-                                    s = s + "\n";
+                                    result = result + code;
+                                    result = result + "\n";
                                 }
                             }
                             // A decode on this attempt ends the retries for this group.
-                            if (flag)
+                            if (decoded)
                             {
                                 break;
                             }
-                            str = "";
-                            for (num25 = num19; num25 < (num19 + num21); num25++)
+                            pattern = "";
+                            for (n = groupStart; n < (groupStart + groupLength); n++)
                             {
                                 // A third reading divides every run by half of the first bar,
                                 // using floating point without the 0.3 offset. A success returns
-                                // this code straight away, discarding anything collected in s.
-                                str = str + ((char)(0x30 + ((int)(numArray[num25] / (numArray[num19] / 2f)))));
+                                // this code straight away, discarding anything collected in result.
+                                pattern = pattern + ((char)(0x30 + ((int)(runs[n] / (runs[groupStart] / 2f)))));
                             }
-                            str = str.Replace("5", "4");
-                            str = str.Replace("0", "1");
-                            if ((this.scanC128(str, ref code) != 0) && (code.Length > 1))
+                            pattern = pattern.Replace("5", "4");
+                            pattern = pattern.Replace("0", "1");
+                            if ((this.scanC128(pattern, ref code) != 0) && (code.Length > 1))
                             {
                                 image.Dispose();
                                 return code;
                             }
                             // Shifts one pixel from each bar to the following space, in the run
                             // widths and in the module estimate. This corrects for ink spread or a
-                            // dark threshold before the next attempt. The run widths in numArray
+                            // dark threshold before the next attempt. The run widths in runs
                             // are changed for good.
-                            numArray4[0]--;
-                            numArray4[1]++;
-                            for (num25 = num19; num25 < (num19 + num21); num25 += 2)
+                            module[0]--;
+                            module[1]++;
+                            for (n = groupStart; n < (groupStart + groupLength); n += 2)
                             {
-                                numArray[num25]--;
-                                numArray[num25 + 1]++;
+                                runs[n]--;
+                                runs[n + 1]++;
                             }
                             // The bar module has been shrunk to zero, so no further estimate is
                             // possible.
-                            if (numArray4[0] == 0)
+                            if (module[0] == 0)
                             {
                                 break;
                             }
                         }
                     }
-                    if (!flag)
+                    if (!decoded)
                     {
-                        num21 = 2;
+                        groupLength = 2;
                     }
-                    for (int num31 = 0; num31 < num21; num31++)
+                    for (int j = 0; j < groupLength; j++)
                     {
-                        num8 += numArray[num19 + num31];
+                        groupX += runs[groupStart + j];
                     }
-                    num19 += num21 - 2;
+                    groupStart += groupLength - 2;
                 }
                 // A row with no decode in the second pass clears last. The same code seen again
                 // further up is then reported again.
-                if (!flag)
+                if (!decoded)
                 {
                     last = "";
                 }
             }
             image.Dispose();
-            return s.Trim();
+            return result.Trim();
         }
 
         /// <summary>
@@ -1753,8 +1752,8 @@ namespace Evvotra
         /// </summary>
         private int scanC11(ref string s, ref string ret)
         {
-            string str = "";
-            bool flag = false;
+            string text = "";
+            bool stopFound = false;
             // Strings of five or fewer flags skip this test and reach the stop check below.
             if (((s.Length > 5) && (s.Substring(0, 6) != "nnwwnn")))
             {
@@ -1763,75 +1762,75 @@ namespace Evvotra
             s = s.Substring(Math.Min(6, s.Length));
             while (s.Length > 10)
             {
-                int num = -1;
+                int character = -1;
                 if (s.Substring(0, 6) == "nnnnwn")
                 {
-                    num = 0x30;
+                    character = 0x30;
                 }
                 if (s.Substring(0, 6) == "wnnnnn")
                 {
-                    num = 0x39;
+                    character = 0x39;
                 }
                 if (s.Substring(0, 6) == "nnwnnn")
                 {
-                    num = 0x2d;
+                    character = 0x2d;
                 }
                 if (s.Substring(0, 6) == "wnnnwn")
                 {
-                    num = 0x31;
+                    character = 0x31;
                 }
                 if (s.Substring(0, 6) == "nwnnwn")
                 {
-                    num = 50;
+                    character = 50;
                 }
                 if (s.Substring(0, 6) == "wwnnnn")
                 {
-                    num = 0x33;
+                    character = 0x33;
                 }
                 if (s.Substring(0, 6) == "nnwnwn")
                 {
-                    num = 0x34;
+                    character = 0x34;
                 }
                 if (s.Substring(0, 6) == "wnwnnn")
                 {
-                    num = 0x35;
+                    character = 0x35;
                 }
                 if (s.Substring(0, 6) == "nwwnnn")
                 {
-                    num = 0x36;
+                    character = 0x36;
                 }
                 if (s.Substring(0, 6) == "nnnwwn")
                 {
-                    num = 0x37;
+                    character = 0x37;
                 }
                 if (s.Substring(0, 6) == "wnnwnn")
                 {
-                    num = 0x38;
+                    character = 0x38;
                 }
                 // The stop pattern ends the data only when it comes before an unknown character.
                 // It is tested after the table, so a matching digit is replaced by the stop.
                 if (((s.Substring(0, 5) == "nnwwn")))
                 {
-                    flag = true;
+                    stopFound = true;
                     break;
                 }
-                if (num == -1)
+                if (character == -1)
                 {
                     break;
                 }
-                str = str + ((char) num);
+                text = text + ((char) character);
                 s = s.Substring(6);
             }
             // Without an explicit stop, the leftover string must be exactly the stop pattern.
-            if (!flag && (s != "nnwwn"))
+            if (!stopFound && (s != "nnwwn"))
             {
                 return 0;
             }
-            if (str.Length < 3)
+            if (text.Length < 3)
             {
                 return 0;
             }
-            ret = str;
+            ret = text;
             this.last_type = 5;
             return 1;
         }
@@ -1843,25 +1842,25 @@ namespace Evvotra
         /// </summary>
         private int scanC128(string s, ref string ret)
         {
-            string str = "";
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            string text = "";
+            int checkValue = 0;
+            int checksum = 0;
+            int position = 0;
             this.m_state = 0;
             this.m_shift = false;
-            int num5 = 0;
-            int num4 = -1;
-            int num6 = 0;
+            int value = 0;
+            int code = -1;
+            int lengthBefore = 0;
             // Loops while more than six digits remain. The stop symbol plus its trailing bar is
             // seven digits, so the loop always gets to see the stop.
             while (s.Length > 6)
             {
-                num4 = this.getC128(s.Substring(0, 6), ref num5);
-                if (num4 == -1)
+                code = this.getC128(s.Substring(0, 6), ref value);
+                if (code == -1)
                 {
                     return 0;
                 }
-                if (num4 == -3)
+                if (code == -3)
                 {
                     s = s.Substring(6);
                     break;
@@ -1869,80 +1868,81 @@ namespace Evvotra
                 // Derives the symbol value from the return code. In set 3 it is the number itself.
                 // Set 1 control codes (0 to 0x1F) get 0x40 added. All others get 0x20 subtracted.
                 // For example, 'A' (0x41) gives 33.
-                if (num5 == -1)
+                if (value == -1)
                 {
                     if (this.m_state == 3)
                     {
-                        num5 = num4;
+                        value = code;
                     }
-                    else if ((this.m_state == 1) && (num4 <= 0x1f))
+                    else if ((this.m_state == 1) && (code <= 0x1f))
                     {
-                        num5 = num4 + 0x40;
+                        value = code + 0x40;
                     }
                     else
                     {
-                        num5 = num4 - 0x20;
+                        value = code - 0x20;
                     }
                 }
                 // Where the text stood before this symbol, so that the check symbol can be dropped.
-                num6 = str.Length;
+                lengthBefore = text.Length;
                 // Set 3 values are written as two digits. For example, 7 is written as "07".
-                if ((num4 != -2) && (this.m_state == 3))
+                if ((code != -2) && (this.m_state == 3))
                 {
-                    string str2 = string.Format("{0:D}", num4);
-                    if (num4 < 10)
+                    string digits = string.Format("{0:D}", code);
+                    if (code < 10)
                     {
-                        str = str + "0";
+                        text = text + "0";
                     }
-                    str = str + str2;
+                    text = text + digits;
                 }
-                else if (num4 != -2)
+                else if (code != -2)
                 {
-                    str = str + ((char) num4);
+                    text = text + ((char) code);
                 }
                 // A shift applies to the one character after it.
-                if (this.m_shift && (num4 != -2))
+                if (this.m_shift && (code != -2))
                 {
                     this.m_shift = false;
                     this.m_state = 3 - this.m_state;
                 }
-                // num ends up as the value of the last data symbol, which is the check symbol.
-                if ((num5 >= 0) && (num5 <= 0x66))
+                // checkValue ends up as the value of the last data symbol, which is the check
+                // symbol.
+                if ((value >= 0) && (value <= 0x66))
                 {
-                    num = num5;
+                    checkValue = value;
                 }
                 s = s.Substring(6);
                 // Checksum: the start value plus position × value for each later symbol. The
                 // s.Length > 11 test leaves out the symbol read just before the 13-digit tail,
                 // which is the check symbol itself. For example, start 104, 'A' (33) at position 1
                 // and 'B' (34) at position 2 give 104 + 33 + 68 = 205, and 205 % 103 = 102.
-                if (num3++ == 0)
+                if (position++ == 0)
                 {
-                    num2 = num5;
+                    checksum = value;
                 }
                 else if (s.Length > 11)
                 {
-                    num2 += (num3 - 1) * num5;
+                    checksum += (position - 1) * value;
                 }
             }
             // Data must be followed by the stop symbol and then a final bar of width 2.
-            if ((s.Substring(0, 1) != "2") || (num4 != -3))
+            if ((s.Substring(0, 1) != "2") || (code != -3))
             {
                 return 0;
             }
-            if (str.Length < 2)
+            if (text.Length < 2)
             {
                 return 0;
             }
             // Drops what the check symbol added to the text.
-            ret = str.Substring(0, num6);
-            // In sets 1 and 2 the comparison is also retried with num - 0x20. That covers check
-            // symbols whose character code was stored as the value.
-            if (num != (num2 % 0x67))
+            ret = text.Substring(0, lengthBefore);
+            // In sets 1 and 2 the comparison is also retried with checkValue - 0x20. That covers
+            // check symbols whose character code was stored as the value.
+            if (checkValue != (checksum % 0x67))
             {
                 if (this.m_state != 3)
                 {
-                    if ((num - 0x20) != (num2 % 0x67))
+                    if ((checkValue - 0x20) != (checksum % 0x67))
                     {
                         return 0;
                     }
@@ -1963,7 +1963,7 @@ namespace Evvotra
         /// </summary>
         private int scanC39(ref string s, ref string ret)
         {
-            string str = "";
+            string text = "";
             if (((s.Length > 9) && (this.getC39(s.Substring(0, 10)) == 0x2a)))
             {
                 while (s.Length > 8)
@@ -1978,19 +1978,19 @@ namespace Evvotra
                     {
                         s = s + "n";
                     }
-                    int num = this.getC39(s.Substring(0, 10));
-                    if (num == -1)
+                    int character = this.getC39(s.Substring(0, 10));
+                    if (character == -1)
                     {
                         break;
                     }
-                    str = str + ((char) num);
+                    text = text + ((char) character);
                     s = s.Substring(10);
                 }
-                if (!str.EndsWith("*") || (str.Length < 3))
+                if (!text.EndsWith("*") || (text.Length < 3))
                 {
                     return 0;
                 }
-                ret = str.Substring(1, str.Length - 2);
+                ret = text.Substring(1, text.Length - 2);
                 this.last_type = 1;
                 return 1;
             }
@@ -2004,8 +2004,8 @@ namespace Evvotra
         /// </summary>
         private int scanCode25(ref string s, ref string ret)
         {
-            string str = "";
-            bool flag = false;
+            string text = "";
+            bool stopFound = false;
             if (((s.Length > 5) && (s.Substring(0, 6) != "wnwnnn")))
             {
                 return 0;
@@ -2013,68 +2013,68 @@ namespace Evvotra
             s = s.Substring(Math.Min(6, s.Length));
             while (s.Length > 9)
             {
-                int num = -1;
+                int character = -1;
                 if (s.Substring(0, 10) == "nnnnwnwnnn")
                 {
-                    num = 0x30;
+                    character = 0x30;
                 }
                 if (s.Substring(0, 10) == "nnwnnnwnnn")
                 {
-                    num = 0x39;
+                    character = 0x39;
                 }
                 if (s.Substring(0, 10) == "wnnnnnnnwn")
                 {
-                    num = 0x31;
+                    character = 0x31;
                 }
                 if (s.Substring(0, 10) == "nnwnnnnnwn")
                 {
-                    num = 50;
+                    character = 50;
                 }
                 if (s.Substring(0, 10) == "wnwnnnnnnn")
                 {
-                    num = 0x33;
+                    character = 0x33;
                 }
                 if (s.Substring(0, 10) == "nnnnwnnnwn")
                 {
-                    num = 0x34;
+                    character = 0x34;
                 }
                 if (s.Substring(0, 10) == "wnnnwnnnnn")
                 {
-                    num = 0x35;
+                    character = 0x35;
                 }
                 if (s.Substring(0, 10) == "nnwnwnnnnn")
                 {
-                    num = 0x36;
+                    character = 0x36;
                 }
                 if (s.Substring(0, 10) == "nnnnnnwnwn")
                 {
-                    num = 0x37;
+                    character = 0x37;
                 }
                 if (s.Substring(0, 10) == "wnnnnnwnnn")
                 {
-                    num = 0x38;
+                    character = 0x38;
                 }
-                if (((num == -1) && (s.Substring(0, 5) == "wnnnw")))
+                if (((character == -1) && (s.Substring(0, 5) == "wnnnw")))
                 {
-                    flag = true;
+                    stopFound = true;
                     break;
                 }
-                if (num == -1)
+                if (character == -1)
                 {
                     break;
                 }
-                str = str + ((char) num);
+                text = text + ((char) character);
                 s = s.Substring(10);
             }
-            if (str.Length == 0)
+            if (text.Length == 0)
             {
                 return 0;
             }
             // A stop that is all that is left has no trailing flags and never reaches the loop's
             // test.
-            if (flag || (s == "wnnnw"))
+            if (stopFound || (s == "wnnnw"))
             {
-                ret = str;
+                ret = text;
                 this.last_type = 7;
                 return 1;
             }
@@ -2086,10 +2086,10 @@ namespace Evvotra
         /// use eight flags each, and any start/stop pattern ends the data. A stop with its trailing
         /// gap cut off is seven flags and gets a narrow gap added. Consumes s.
         /// </summary>
-        private int scanCodebar(ref string s, ref string ret)
+        private int scanCodabar(ref string s, ref string ret)
         {
-            string str = "";
-            bool flag = false;
+            string text = "";
+            bool stopFound = false;
             if ((s.Length > 7) && (s.Substring(0, 8) != "nnwwnwnn") && (s.Substring(0, 8) != "nwnwnnwn") && (s.Substring(0, 8) != "nnnwnwwn") && (s.Substring(0, 8) != "nnnwwwnn"))
             {
                 return 0;
@@ -2097,7 +2097,7 @@ namespace Evvotra
             s = s.Substring(Math.Min(8, s.Length));
             while (s.Length > 6)
             {
-                int num = -1;
+                int character = -1;
                 // A stop whose trailing gap was cut off is seven flags. A narrow gap is added so
                 // that the eight-flag windows below can be taken.
                 if (s.Length == 7)
@@ -2106,90 +2106,90 @@ namespace Evvotra
                 }
                 if (s.Substring(0, 8) == "nnnnnwwn")
                 {
-                    num = 0x30;
+                    character = 0x30;
                 }
                 if (s.Substring(0, 8) == "nnnnwwnn")
                 {
-                    num = 0x31;
+                    character = 0x31;
                 }
                 if (s.Substring(0, 8) == "nnnwnnwn")
                 {
-                    num = 50;
+                    character = 50;
                 }
                 if (s.Substring(0, 8) == "wwnnnnnn")
                 {
-                    num = 0x33;
+                    character = 0x33;
                 }
                 if (s.Substring(0, 8) == "nnwnnwnn")
                 {
-                    num = 0x34;
+                    character = 0x34;
                 }
                 if (s.Substring(0, 8) == "wnnnnwnn")
                 {
-                    num = 0x35;
+                    character = 0x35;
                 }
                 if (s.Substring(0, 8) == "nwnnnnwn")
                 {
-                    num = 0x36;
+                    character = 0x36;
                 }
                 if (s.Substring(0, 8) == "nwnnwnnn")
                 {
-                    num = 0x37;
+                    character = 0x37;
                 }
                 if (s.Substring(0, 8) == "nwwnnnnn")
                 {
-                    num = 0x38;
+                    character = 0x38;
                 }
                 if (s.Substring(0, 8) == "wnnwnnnn")
                 {
-                    num = 0x39;
+                    character = 0x39;
                 }
                 if (s.Substring(0, 8) == "nnnwwnnn")
                 {
-                    num = 0x2d;
+                    character = 0x2d;
                 }
                 if (s.Substring(0, 8) == "nnwwnnnn")
                 {
-                    num = 0x24;
+                    character = 0x24;
                 }
                 if (s.Substring(0, 8) == "wnnnwnwn")
                 {
-                    num = 0x3a;
+                    character = 0x3a;
                 }
                 if (s.Substring(0, 8) == "wnwnnnwn")
                 {
-                    num = 0x2f;
+                    character = 0x2f;
                 }
                 if (s.Substring(0, 8) == "wnwnwnnn")
                 {
-                    num = 0x2e;
+                    character = 0x2e;
                 }
                 if (s.Substring(0, 8) == "nnwnwnwn")
                 {
-                    num = 0x2b;
+                    character = 0x2b;
                 }
                 // The stop test comes after the table lookups, so a stop pattern ends decoding
                 // even though a character was found.
                 if (((((((s.Substring(0, 8) == "nnwwnwnn") || (s.Substring(0, 8) == "nwnwnnwn")) || ((s.Substring(0, 8) == "nnnwnwwn") || (s.Substring(0, 8) == "nnnwwwnn"))) || (s.Substring(0, 7) == "nnwwnwn")) || ((s.Substring(0, 7) == "nwnwnnw") || (s.Substring(0, 7) == "nnnwnww"))) || (s.Substring(0, 7) == "nnnwwwn")))
                 {
-                    flag = true;
+                    stopFound = true;
                     break;
                 }
-                if (num == -1)
+                if (character == -1)
                 {
                     break;
                 }
-                str = str + ((char) num);
+                text = text + ((char) character);
                 s = s.Substring(8);
             }
-            if (str.Length == 0)
+            if (text.Length == 0)
             {
                 return 0;
             }
-            if (flag)
+            if (stopFound)
             {
                 this.last_type = 6;
-                ret = str;
+                ret = text;
                 return 1;
             }
             return 0;
@@ -2201,7 +2201,7 @@ namespace Evvotra
         /// </summary>
         private int scanI25(ref string s, ref string ret)
         {
-            string str = "";
+            string text = "";
             if ((s.Length < 4) || (s.Substring(0, 4) != "nnnn"))
             {
                 return 0;
@@ -2220,28 +2220,28 @@ namespace Evvotra
                 {
                     break;
                 }
-                str = str + i25;
+                text = text + i25;
                 s = s.Substring(10);
             }
             if (s != "wnn")
             {
                 return 0;
             }
-            if (str.Length == 0)
+            if (text.Length == 0)
             {
                 return 0;
             }
-            ret = str;
+            ret = text;
             this.last_type = 4;
             return 1;
         }
 
         /// <summary>
         /// UPC-A/EAN-13 style layout on module digits. The order is guard "111", six digits, centre
-        /// "11111", six digits, guard "111". Digits are appended to a, which the caller must pass
+        /// "11111", six digits, guard "111". Digits are appended to ret, which the caller must pass
         /// in empty. Parity patterns are not checked, so an EAN leading digit is not recovered.
         /// </summary>
-        private int scanUPC(string s, ref string a)
+        private int scanUPC(string s, ref string ret)
         {
             // Strings shorter than three characters throw here. The caller only passes strings of
             // six or more.
@@ -2259,7 +2259,7 @@ namespace Evvotra
                 {
                     return 0;
                 }
-                a = a + ((char) upc);
+                ret = ret + ((char) upc);
                 s = s.Substring(4);
             }
             if (((s.Length < 5) || (s.Substring(0, 5) != "11111")))
@@ -2269,12 +2269,12 @@ namespace Evvotra
             s = s.Substring(5);
             for (int j = 0; (((s.Length > 3) && (j < 6))); j++)
             {
-                int num3 = this.getUPC(s.Substring(0, 4));
-                if (num3 == -1)
+                int upc = this.getUPC(s.Substring(0, 4));
+                if (upc == -1)
                 {
                     return 0;
                 }
-                a = a + ((char) num3);
+                ret = ret + ((char) upc);
                 s = s.Substring(4);
             }
             if (((s.Length < 3) || (s.Substring(0, 3) != "111")))
