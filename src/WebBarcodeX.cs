@@ -1,4 +1,3 @@
-using Evvotra ;
 using System.ComponentModel;
 using System.Drawing;
 using System.Web.UI;
@@ -9,7 +8,6 @@ namespace Evvotra
         ToolboxData("<{0}:WebBarcodeX runat=server></{0}:WebBarcodeX>") ,
         LicenseProvider(typeof(EvvotraLicenseProvider))
     ]
-    // Class WebBarcodeX
     public class WebBarcodeX : System.Web.UI.WebControls.WebControl
     {
         System.ComponentModel.License m_lic;
@@ -86,22 +84,22 @@ namespace Evvotra
 
         protected override void Render(HtmlTextWriter output)
         {
-            int Width;
-            int Height;
-            CBarcodeX Bcx;
+            int width;
+            int height;
+            CBarcodeX bcx;
             Bitmap bmp;
             // Unit values are truncated to whole pixels; an unset Width or Height gives 0.
-            Width = (int)this.Width.Value;
-            Height = (int)this.Height.Value;
-            Bcx = new CBarcodeX();
-            Bcx.Data = m_data;
-            Bcx.Orientation = m_Orientation;
-            Bcx.Symbology = m_Symbology;
-            Bcx.ShowText = m_ShowText;
-            Bcx.BackColor = this.BackColor;
-            Bcx.ForeColor = this.ForeColor;
-            bmp = Bcx.Image(Width, Height, false, 0, false);
-            Bcx.Dispose();
+            width = (int)this.Width.Value;
+            height = (int)this.Height.Value;
+            bcx = new CBarcodeX();
+            bcx.Data = m_data;
+            bcx.Orientation = m_Orientation;
+            bcx.Symbology = m_Symbology;
+            bcx.ShowText = m_ShowText;
+            bcx.BackColor = this.BackColor;
+            bcx.ForeColor = this.ForeColor;
+            bmp = bcx.Image(width, height, false, 0, false);
+            bcx.Dispose();
             if (this.DesignMode)
             {
                 // The file name built here must match the src written below.
